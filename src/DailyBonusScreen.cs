@@ -147,3 +147,8 @@ public class UIDailyBonusCollectButton:SpriteButtonControl
         bonusScreen.Collect();
     }
 }
+
+public class WheelPrize
+{
+    public int count;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Game
+{
+    public static void LoadLobby()
+    {
+        Application.LoadLevel("Lobby");
+    }
+}
