@@ -200,8 +200,6 @@ namespace UnityEngine
             set { localPosition=parentTransform==null?value:value-parentTransform.position; }
         }
 
-        public Quaternion localRotation { get { return rotation; } set { rotation=value; } }
-
         public Vector3 up
         {
             get
@@ -223,10 +221,7 @@ namespace UnityEngine
             this.z=z;
         }
 
-        public static Vector3 zero { get { return new Vector3(0,0,0); } }
-        public static Vector3 one { get { return new Vector3(1,1,1); } }
-        public static Vector3 up { get { return new Vector3(0,1,0); } }
-        public static Vector3 right { get { return new Vector3(1,0,0); } }
+        public static readonly Vector3 zero=new Vector3(0,0),one=new Vector3(1,1,1),right=new Vector3(1,0);
 
         public static Vector3 operator+(Vector3 a,Vector3 b) { return new Vector3(a.x+b.x,a.y+b.y,a.z+b.z); }
         public static Vector3 operator-(Vector3 a,Vector3 b) { return new Vector3(a.x-b.x,a.y-b.y,a.z-b.z); }
@@ -257,16 +252,15 @@ namespace UnityEngine
             this.y=y;
         }
 
-        public static Vector2 zero { get { return new Vector2(0,0); } }
-        public static Vector2 one { get { return new Vector2(1,1); } }
+        public static readonly Vector2 zero=new Vector2(0,0),one=new Vector2(1,1);
     }
 
-    /// <summary>Plain: holds the Euler angles in degrees.</summary>
+    // Plain: holds the Euler angles in degrees.
     public struct Quaternion
     {
         public Vector3 eulerAngles;
 
-        public static Quaternion identity { get { return new Quaternion(); } }
+        public static readonly Quaternion identity;
 
         public static Quaternion Euler(Vector3 euler)
         {
@@ -297,13 +291,7 @@ namespace UnityEngine
             this.a=a;
         }
 
-        public static Color white { get { return new Color(1,1,1); } }
-        public static Color green { get { return new Color(0,1,0); } }
-
-        public override string ToString()
-        {
-            return string.Format("RGBA({0:0.##}, {1:0.##}, {2:0.##}, {3:0.##})",r,g,b,a);
-        }
+        public static readonly Color white=new Color(1,1,1),green=new Color(0,1,0);
     }
 
     public struct Rect
@@ -411,10 +399,8 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>
-    /// The host's part, which Unity has no call for: runs frames of 1/60 s (Start, Update,
-    /// coroutines, then the destroys that are due) and resets the engine between tests.
-    /// </summary>
+    // The host's part, not Unity's: runs frames of 1/60 s (Start, Update, coroutines, then the
+    // destroys that are due) and resets the engine between tests.
     public static class Engine
     {
         internal static List<GameObject> objects=new List<GameObject>();
