@@ -72,7 +72,7 @@ public class DailyBonusScreen:MonoBehaviour
     public void Collect()
     {
         SoundFX.PlaySound(collectBonusClip,false,true);
-        // The window only slides away on success; on failure nothing changes.
+        // The window only slides away on success; on failure the lobby loads straight away.
         GameServer.current.Request("bonus/daily_collect","POST",delegate(RequestData result) {
 
             if(result.isSuccess)
@@ -84,6 +84,10 @@ public class DailyBonusScreen:MonoBehaviour
 
                 var t=TweenPosition.Begin(winWindow.gameObject,0.6f,new Vector3(0,-520,0));
                 t.onFinishAction=OnCollectEnd;
+            }
+            else
+            {
+                OnCollectEnd();
             }
         });
     }

@@ -71,8 +71,12 @@ public class MafiaBigAnimationController:BigAnimationController {
     {
         if(currentMask!=null)
         {
-            // Without a mask the prefab instance stays in place until something else removes it.
             currentMask.FadeOut(OnFinishAnimation);
+        }
+        else
+        {
+            // Without a mask the prefab instance is removed straight away.
+            OnFinishAnimation();
         }
     }
 

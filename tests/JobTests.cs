@@ -19,7 +19,7 @@ public class JobTests
     [InlineData("bigsymbol 7 0 5","animation time of symbol 7: 1.5\n","mask width 500\n")]
     [InlineData("bigsymbol 5 0 3","animation time of symbol 5: 0\n","no animation")]
     [InlineData("daily 3 50 60 70 80","prizes: 50 60 70 80 ? ? ? ? ? ?;","spin flares True, win flares False","wheel stopped at 1008 degrees; win flares True; win label 70; win window y -266","player coins: 1070; win window y -520; transition shown: True; level loaded: Lobby")]
-    [InlineData("daily 2 100 200 collected","win window y -266\ncollect clicked: True\nplayer coins: not updated; win window y -266; transition shown: False")]
+    [InlineData("daily 2 100 200 collected","win window y -266\ncollect clicked: True\nplayer coins: not updated; win window y -266; transition shown: True; level loaded: Lobby")]
     [InlineData("lobby 2","button collider False, renderer False; click reaches it: False","timer over: button collider True, renderer True\n  event: SlotEventBonusCollect\nclick reaches it: True\nsecond click reaches it: False")]
     [InlineData("baskets 2 10 20 30 40 50 0","before start reaches a basket: False","10 | 20 | 30 (green) | 40 | 50; finish window shown: True; You won 30 coins!","FinishBonusGame 2\n  event: QueueEventResume\n  event: SlotEventUnlockButtons\n  event: SlotEventCanSpin\ngame closed: True")]
     [InlineData("baskets 1 10 20 30 40 50 3","FinishBonusGame 1\n  event: QueueEventResume\n  event: SlotEventLockSpinButton\n  event: SlotEventLockButtons\n  event: SlotEventSpin reels 0,1,2,3,4\n  event: SlotEventSkipWinAnimation\ngame closed: True")]
@@ -41,6 +41,20 @@ public class JobTests
     public void BigSymbolTimeIsZeroWithoutAController()
     {
         Assert.Equal(0,BigAnimationController.GetAnimationTime(4));
+    }
+
+    [Fact]
+    public void BigSymbolWithoutAMaskIsRemovedAtTheFinish()
+    {
+        MafiaBigAnimationController controller=Scenes.BigSymbols();
+        controller.animationInfo[1].animationPrefab=new GameObject("NoMask");
+        Engine.Run(1/60f);
+        EventAggregator.CallEvent(ESlotEvent.SlotEventHighlightBigSymbolStart,new MessageHightLightBigSymbols{symbol_id=7,startReelId=0,width=2});
+        GameObject shown=controller.activePrefabInstance;
+        EventAggregator.CallEvent(ESlotEvent.SlotEventHighlightBigSymbolFinish);
+        Engine.Run(1/60f);
+
+        Assert.True(shown is not null&&!shown);
     }
 
     [Fact]
