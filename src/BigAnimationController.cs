@@ -60,8 +60,7 @@ public class BigAnimationController:MonoBehaviour
 
     public virtual void OnAnimateBigSymbol(EventMessage mes)
     {
-        MessageHightLightBigSymbols anim_mes=(MessageHightLightBigSymbols)mes;
-      
+
     }
 	
 

@@ -48,8 +48,8 @@ public class MafiaBigAnimationController:BigAnimationController {
     {
         Vector2 pos=Vector2.zero;
 
-        Vector2 start_position=(Vector2)reels[start].transform.localPosition;
-        Vector2 end_position=(Vector2)reels[start+width-1].transform.localPosition;
+        Vector2 start_position=reels[start].transform.localPosition;
+        Vector2 end_position=reels[start+width-1].transform.localPosition;
 
         // Only x is centred; y stays 0. Reels at x -200 and 200 give centre 0.
         pos.x=start_position.x+(end_position.x-start_position.x)*0.5f;
@@ -59,12 +59,10 @@ public class MafiaBigAnimationController:BigAnimationController {
 
     float GetAnimationMaxWidth(int start,int width)
     {
-        float max_width=0;
-        Vector2 start_position=(Vector2)reels[0].transform.localPosition;
+        Vector2 start_position=reels[0].transform.localPosition;
         // Assumes equal reel spacing taken from reels 0 and 1: spacing 200 across 3 reels gives
         // 600.
-        max_width=(((Vector2)reels[1].transform.localPosition).x-start_position.x)*width;
-        return max_width;
+        return (reels[1].transform.localPosition.x-start_position.x)*width;
     }
 
     public override void OnAnimateBigSymbolFinish (EventMessage mes)

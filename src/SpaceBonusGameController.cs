@@ -63,7 +63,6 @@ public class SpaceBonusGameController : UIDialogBase
 
     void RotateTo(Vector3 dir)
     {
-        Vector3 upDirection=spaceShip.transform.up;
         shipDirection=dir-spaceShip.transform.position;
     }
 
@@ -101,18 +100,18 @@ public class SpaceBonusGameController : UIDialogBase
         // The shot is reparented to the target so tweening to local zero moves it onto the
         // asteroid's centre.
         shot.transform.parent=target.transform;
-        TweenPosition.Begin(shot.gameObject,0.5f,Vector3.zero,null).onFinishAction=OnShotEnd;
+        TweenPosition.Begin(shot,0.5f,Vector3.zero,null).onFinishAction=OnShotEnd;
     }
 
     void OnShotEnd()
     {
         // The shot object is destroyed after one use; the guard in OnAsteroidClick is what keeps
         // ShotTo from running twice.
-        Destroy(shot.gameObject);
+        Destroy(shot);
         StartCoroutine(BadaBoom());
     }
 
-    private System.Collections.IEnumerator BadaBoom()
+    private IEnumerator BadaBoom()
     {
         UISprite asteroid=target.GetComponent<UISprite>();
         UISprite boomSprite1=CreateBoomSprite(asteroid,"mg_bam_01",Vector3.one*0.5f,0.3f);
