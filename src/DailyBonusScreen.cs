@@ -104,23 +104,23 @@ public class UIButtonLobbyCollectBonus:SpriteButtonControl
 {
     void Awake()
     {
-        EventAggregator.AddListener(ESlotEvent.SlotEventBonusTimerStarted,OnBonusTimerStarded);
+        EventAggregator.AddListener(ESlotEvent.SlotEventBonusTimerStarted,OnBonusTimerStarted);
         EventAggregator.AddListener(ESlotEvent.SlotEventBonusTimerFinished,OnBonusTimerFinished);
     }
 
     void OnDestroy()
     {
-        EventAggregator.RemoveListener(ESlotEvent.SlotEventBonusTimerStarted,OnBonusTimerStarded);
+        EventAggregator.RemoveListener(ESlotEvent.SlotEventBonusTimerStarted,OnBonusTimerStarted);
         EventAggregator.RemoveListener(ESlotEvent.SlotEventBonusTimerFinished,OnBonusTimerFinished);
     }
 
     void Start()
     {
         // Covers a timer that started before this button subscribed.
-        if(TimerDailyBonus.current!=null)OnBonusTimerStarded(null);
+        if(TimerDailyBonus.current!=null)OnBonusTimerStarted(null);
     }
 
-    void OnBonusTimerStarded(EventMessage mes)
+    void OnBonusTimerStarted(EventMessage mes)
     {
         this.collider.enabled=false;
         this.renderer.enabled=false;
