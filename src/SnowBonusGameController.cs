@@ -52,7 +52,7 @@ public class SnowBonusGameController : UIDialogBase
         }
 
         // Dig time per digger is speed_coeff divided by its own count, so the lowest count takes
-        // min_count*4 seconds and higher counts finish sooner; with counts 1..4 the times are 4,
+        // 4 seconds and higher counts finish sooner; with counts 1..4 the times are 4,
         // 2, 1.33 and 1 seconds.
         speed_coeff=min_count*4;
     }
