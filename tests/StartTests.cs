@@ -4,12 +4,12 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test a job and the branches it rests on: the start runs the screen as the README says and
-/// what it prints is checked.
+/// Each screen through the start and the branches it rests on: the start runs the screen as the
+/// README says and what it prints is checked.
 /// </summary>
-public class JobTests
+public class StartTests
 {
-    public JobTests()
+    public StartTests()
     {
         Engine.Reset();
     }
@@ -27,7 +27,7 @@ public class JobTests
     [InlineData("asteroids 3 1 2 3 4 5","turned to 45 degrees, shot fired: False\nshot asteroid","1 | 2 | 3 | 4 (green) | 5; finish window shown: True; You won 4 free spins!","FinishBonusGame 3\n  event: QueueEventResume\n  event: SlotEventLockSpinButton\n  event: SlotEventLockButtons\n  event: SlotEventSpin\n  event: SlotEventSkipWinAnimation\ngame closed: True")]
     [InlineData("shot 0 1 1","shot at (0, 10, 0) after 1 s")]
     [InlineData("camera 1296 1200 1","camera rect (x:0.25, y:0.25, width:0.5, height:0.5)")]
-    public void TheStartShowsTheJobsResult(string command,params string[] expected)
+    public void TheStartShowsTheScreensResult(string command,params string[] expected)
     {
         StringWriter output=new StringWriter();
         Console.SetOut(output);
